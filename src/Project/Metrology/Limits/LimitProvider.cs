@@ -1,5 +1,6 @@
 using System;
 using Common;
+using Zenlelio.WELVIREL.PiWeb.Api.Common.Data.WellKnownCatalogEntries;
 using Zenlelio.WELVIREL.PiWeb.Api.Common.Data.WellKnownCatalogEntries.Attributes;
 using Zenlelio.WELVIREL.PiWeb.Metrology.Configuration;
 using Zenlelio.WELVIREL.PiWeb.Metrology.Attributes;
