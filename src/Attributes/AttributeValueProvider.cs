@@ -112,7 +112,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Attributes
             if (value is string stringValue)
                 return double.TryParse(stringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var doubleFromString)
                     ? doubleFromString
-                    : (double?)null;
+                    : null;
 
             try
             {
@@ -140,7 +140,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Attributes
             if (value is string stringValue)
                 return double.TryParse(stringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var doubleFromString)
                     ? doubleFromString
-                    : (double?)null;
+                    : null;
 
             try
             {

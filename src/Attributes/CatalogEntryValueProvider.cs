@@ -70,7 +70,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Attributes
             if (value is string stringValue)
                 return double.TryParse(stringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var doubleFromString) ?
                     doubleFromString :
-                    (double?)null;
+                    null;
 
             try
             {

@@ -58,8 +58,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Limits
 
         private static double CalculateLimitValue(double boundary, double referenceValue, double usageFactor)
         {
-            double halfDistance = (boundary - referenceValue) * usageFactor;
-            return referenceValue + halfDistance;
+            return referenceValue + (boundary - referenceValue) * usageFactor;
         }
 
         // ===== DISTANCE CALCULATIONS =====
@@ -108,7 +107,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Limits
 
             if (limitDistance.Value.IsEqualTo(0, 1e-6)) // <- if limitDistance is 0 (zero), the limit usage function will not work (nominal value == limit value)
             {
-                return deviation.Value.IsEqualTo(0, 1e-6) ? (double?)0 : null; // if deviation is 0 too, the limit usage is 0 (actual == nominal == limit value)
+                return deviation.Value.IsEqualTo(0, 1e-6) ? 0 : null; // if deviation is 0 too, the limit usage is 0 (actual == nominal == limit value)
             }
 
             return deviation / limitDistance;

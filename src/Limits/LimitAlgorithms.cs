@@ -29,16 +29,16 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Limits
         {
             var relativeLimitContext = GetEffectiveLimitContext(toleranceUsageMode, tolerance, nominalValue, lowerBoundaryIsNatural, upperBoundaryIsNatural);
 
-            double? lowerBoundary = preDefinedLimit.LowerTol ?? (tolerance.LowerTol == null ? (double?)null : relativeLimitContext.CalculateDerivedLowerLimit(toleranceUsageFactor));
-            double? upperBoundary = preDefinedLimit.UpperTol ?? (tolerance.UpperTol == null ? (double?)null : relativeLimitContext.CalculateDerivedUpperLimit(toleranceUsageFactor));
+            double? lowerBoundary = preDefinedLimit.LowerTol ?? (tolerance.LowerTol == null ? null : relativeLimitContext.CalculateDerivedLowerLimit(toleranceUsageFactor));
+            double? upperBoundary = preDefinedLimit.UpperTol ?? (tolerance.UpperTol == null ? null : relativeLimitContext.CalculateDerivedUpperLimit(toleranceUsageFactor));
 
             return new Tolerance(lowerBoundary, upperBoundary);
         }
 
         public static Tolerance GetNaturalBoundedLimit(Tolerance limit, bool lowerBoundaryIsNatural, bool upperBoundaryIsNatural)
         {
-            double? lowerBoundary = limit.LowerTol.HasValue && !lowerBoundaryIsNatural ? limit.LowerTol : (double?)null;
-            double? upperBoundary = limit.UpperTol.HasValue && !upperBoundaryIsNatural ? limit.UpperTol : (double?)null;
+            double? lowerBoundary = limit.LowerTol.HasValue && !lowerBoundaryIsNatural ? limit.LowerTol : null;
+            double? upperBoundary = limit.UpperTol.HasValue && !upperBoundaryIsNatural ? limit.UpperTol : null;
 
             return new Tolerance(lowerBoundary, upperBoundary);
         }

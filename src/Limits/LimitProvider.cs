@@ -54,7 +54,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Limits
                 return this.GetTolerance();
             }
 
-            Tolerance lLimit = LimitAlgorithms.GetLimit(
+            return LimitAlgorithms.GetLimit(
                     limit.AutoLimit,
                     toleranceUsageMode,
                     limit.AutoLimitToleranceUsage / 100.0,
@@ -63,8 +63,6 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Limits
                     this._AttributeValueProvider.GetDoubleAttributeValue(WellKnownMeasurementAttribute.NominalValueAttribute.Key),
                     this.IsLowerBoundaryNatural(),
                     this.IsUpperBoundaryNatural());
-
-            return lLimit;
         }
 
         public Tolerance GetLimit(WellKnownToleranceLimits limit, ToleranceLimitsConfiguration limitsConfiguration)

@@ -55,16 +55,14 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Precision
             int lnMinimalPrecision = Math.Min(DecimalPrecisionValidator.MaxPrecision, GetMinimalPrecision(value.Value));
 
             // max precision
-            precision = Math.Max(precision, lnMinimalPrecision);
-            return precision;
+            return Math.Max(precision, lnMinimalPrecision);
         }
 
         private static int GetMinimalPrecision(double value)
         {
             double value_log10 = Math.Floor(Math.Log10(Math.Abs(value)));
             int lnResult = double.IsNaN(value_log10) || double.IsInfinity(value_log10) ? 0 : -(int)value_log10;
-            lnResult = Math.Max(0, lnResult);
-            return lnResult;
+            return Math.Max(0, lnResult);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.ValueStatus
 
         public MeasuredValueStatus GetStatus(double? value)
         {
-            return this.GetStatus(value, out Tolerance violatedLimit);
+            return this.GetStatus(value, out _);
         }
     }
 }
