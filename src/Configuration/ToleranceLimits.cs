@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 namespace Zenlelio.WELVIREL.PiWeb.Metrology.Configuration
 {
     using global::Common;
+    using Zenlelio.WELVIREL.PiWeb.Api.Common.Data.WellKnownCatalogEntries.Attributes;
     using Zenlelio.WELVIREL.PiWeb.Common.Localization;
     using Zenlelio.WELVIREL.PiWeb.Common.Util;
 
@@ -46,7 +47,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Configuration
                     case WellKnownToleranceLimits.Scrap:
                         return 2115;
                     default:
-                        return 2111;
+                        return WellKnownMeasurementAttribute.TolerancePlusAttribute.Key;
                 }
             }
         }
@@ -65,7 +66,7 @@ namespace Zenlelio.WELVIREL.PiWeb.Metrology.Configuration
                     case WellKnownToleranceLimits.Scrap:
                         return 2114;
                     default:
-                        return 2110;
+                        return WellKnownMeasurementAttribute.ToleranceMinusAttribute.Key;
                 }
             }
         }
